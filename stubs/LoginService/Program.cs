@@ -1,4 +1,4 @@
-// Stand-in for the Axis login service that src/telvevel/app/assets/rfid/code/WebReference/LoginImplService.cs
+// Stand-in for the Axis login service that src/RemoteLogin/WebReference/LoginImplService.cs
 // calls, a server that can't be had here. It holds one account and answers the SOAP 1.1 RPC/encoded `login`
 // call at http://127.0.0.1:PORT/axis/services/loginService.
 // Usage: mono LoginService.exe PORT USERNAME PASSWORD
